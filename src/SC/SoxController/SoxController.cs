@@ -76,6 +76,7 @@ namespace jp.seldarix.chopli.SoxController
         /// wavの結合
         /// </summary>
         public Task combainWav(List<string> inWavs, string outWav, string path_sox = "") {
+            if (!String.IsNullOrEmpty(path_sox)) this.path_sox = path_sox;
             string option = String.Join(" ", inWavs.Select(w => "\"" + w + "\"").ToArray())+" \""+ outWav+"\"";
             return Task.Run(() => exeSox(option));
         }
