@@ -9,15 +9,11 @@ namespace jp.seldarix.chopli.SoxController
     public class SoxControllerTests
     {
         private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-        private readonly SoxController sox = new SoxController();
+        private readonly SoxController sox = new SoxController { path_sox = "/usr/bin/sox" };
 
-        /// <summary>
-        /// 8kHz 16bitのサイン波を作る
-        /// </summary>
         private async Task<string> makeWav(string name, string seconds, string freq)
         {
             string wav = Path.Combine(dir, name);
-            sox.path_sox = "/usr/bin/sox";
             await sox.exeSoxAsync("-n -r 8000 -b 16 \"" + wav + "\" synth " + seconds + " sine " + freq);
             return wav;
         }
