@@ -32,6 +32,7 @@ namespace jp.seldarix.chopli.SoxController
             string outWav = Path.Combine(dir, "out.wav");
             await new SoxController().combainWav(new List<string> { a, b }, outWav, "/usr/bin/sox");
             Assert.Equal(File.ReadAllBytes(a).Skip(44).Concat(File.ReadAllBytes(b).Skip(44)), File.ReadAllBytes(outWav).Skip(44));
+            await Assert.ThrowsAsync<System.InvalidOperationException>(() => sox.combainWav(new List<string> { a, Path.Combine(dir, "none.wav") }, outWav));
         }
     }
 }

@@ -28,6 +28,7 @@ namespace jp.seldarix.chopli.SoxController
         /// Sox本体
         /// </summary>
         private void exeSox(string option) {
+            int exitCode = 0;
             try
             {
                 //カレントディレクトリを取得
@@ -49,6 +50,7 @@ namespace jp.seldarix.chopli.SoxController
 					p.Start(); // プロセス開始
 
 					p.WaitForExit(); // プロセス完了まで待機
+					exitCode = p.ExitCode;
 					p.Close();
              } else {
                         MessageBox.Show("Soxが見つかりませんでした");
@@ -62,6 +64,7 @@ namespace jp.seldarix.chopli.SoxController
                 }
             }
 
+            if (exitCode != 0) throw new InvalidOperationException("Soxが終了コード " + exitCode + " で失敗しました");
         }
 
         /// <summary>
