@@ -56,11 +56,11 @@ namespace jp.seldarix.chopli.SoxController
                         MessageBox.Show("Soxが見つかりませんでした");
              }
             }
-            catch (Exception obj)
+            catch (Exception ex)
             {
-                if (obj.Source != null)
+                if (ex.Source != null)
                 {
-                    Console.WriteLine("Exception source: {0}", obj.Source + " > exeFfmpeg : " + obj.Message + "\n" + obj.ToString());
+                    Console.WriteLine("Exception source: {0}", ex.Source + " > exeFfmpeg : " + ex.Message + "\n" + ex.ToString());
                 }
             }
 
